@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 
-using RandomMap;
-
         public partial class RMScript : RandomMap {
             public Dictionary<string, TerrainData> terrainList = new Dictionary<string, TerrainData>();
             public Dictionary<TerrainPickerRegionType, AnimalCollective> animalList = new

@@ -160,6 +160,13 @@ public partial class RMScript : RandomMap
 
         return set;
     }
+    /// <summary>
+    /// Defaults to the cluster distance of ObjectDef.AddItem(name, count): none.
+    /// </summary>
+    private ExternalObjectSet PlaceExternalObjects(Class questTargetClass)
+    {
+        return PlaceExternalObjects(questTargetClass, 0.0f);
+    }
     private void CreatePlayerAreas(Class playerAreaClass, int tiles, bool debug, bool ignoreAI)
     {
         // Counts only the areas actually built, so names stay gapless (Player1, Player2, …) even
