@@ -14,8 +14,16 @@ public static class Program
             Console.Error.WriteLine("usage: dotnet run --project example -- SETUP_FILE");
             return 2;
         }
-        Run(args[0], Console.Out);
-        return 0;
+        try
+        {
+            Run(args[0], Console.Out);
+            return 0;
+        }
+        catch (Exception e) when (e is FormatException || e is ArgumentException || e is IOException)
+        {
+            Console.Error.WriteLine("setup " + args[0] + ": " + e.Message);
+            return 1;
+        }
     }
 
     /// <summary>
