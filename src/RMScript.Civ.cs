@@ -215,9 +215,9 @@ public partial class RMScript : RandomMap
     }
 
     /// <summary>
-    /// The player's military units that its current age allows, siege units or not.
+    /// The player's military units that match and that its current age allows.
     /// </summary>
-    private List<string> UtilsCH_GetMilitary(int playerID, bool siege, System.Predicate<UnitTechInfo> match)
+    private List<string> UtilsCH_GetMilitary(int playerID, System.Predicate<UnitTechInfo> match)
     {
         List<string> military = new List<string>();
         int civ = UtilsCH_GetCivIndex(playerID);
@@ -232,7 +232,7 @@ public partial class RMScript : RandomMap
         }
         foreach (UnitTechInfo unit in m_MILITARY_UNITS[civ])
         {
-            if (unit.Tier <= playerAge && (unit.Line == "SIE01") == siege && match(unit))
+            if (unit.Tier <= playerAge && match(unit))
                 military.Add(unit.Proto);
         }
         return military;
@@ -240,11 +240,11 @@ public partial class RMScript : RandomMap
 
     private List<string> UtilsCH_GetMilitaryByAttackType(int playerID, UnitAttackInfo attackType)
     {
-        return UtilsCH_GetMilitary(playerID, false, u => u.Attack == attackType);
+        return UtilsCH_GetMilitary(playerID, u => u.Line != "SIE01" && u.Attack == attackType);
     }
 
     private List<string> UtilsCH_GetSiegeMilitaryUnits(int playerID)
     {
-        return UtilsCH_GetMilitary(playerID, true, u => true);
+        return UtilsCH_GetMilitary(playerID, u => u.Line == "SIE01");
     }
 }

@@ -15,13 +15,10 @@ public enum GroupingRotationType { None, Random }
 
 public class Area
 {
-    public string Name, Mix = "", TerrainType;
+    public string Name, Mix = "";
     /// <summary>Centre in fractions of the map; radius in metres.</summary>
     public float X = 0.5f, Z = 0.5f, Radius;
-    public int PlayerID = -1;
     public List<Constraint> Constraints = new List<Constraint>();
-    public List<Class> Classes = new List<Class>();
-
     public Area(string name) { Name = name; }
 
     public Area(string name, float x, float z, float radius)
@@ -37,18 +34,19 @@ public class Area
     /// <summary>Sizes are fractions of the map's surface; the stand-in takes the largest.</summary>
     public void SetSize(float minSize, float maxSize) { Radius = (float)Math.Sqrt(maxSize * Game.MapWidth * Game.MapLength / Math.PI); }
     public void SetLocation(float x, float z) { X = x; Z = z; }
-    // Coherence, smoothing, blobs and failure warnings shape a blob; a stand-in area is a circle.
+    // A stand-in area is a plain circle: these shape, paint, own or class a blob, and none of that
+    // is kept here.
     public void SetCoherence(float coherence) { }
     public void SetSmoothDistance(int distance) { }
     public void SetMinBlobs(int count) { }
     public void SetMaxBlobs(int count) { }
     public void SetWarnFailure(bool warn) { }
     public void SetQuest(bool quest) { }
+    public void SetTerrainType(string terrainType) { }
+    public void AddToClass(Class areaClass) { }
+    public void SetAsPlayersArea(int player) { }
     public void AddConstraint(Constraint constraint) { Constraints.Add(constraint); }
     public void SetMix(string mix) { Mix = mix; }
-    public void SetTerrainType(string terrainType) { TerrainType = terrainType; }
-    public void AddToClass(Class areaClass) { Classes.Add(areaClass); }
-    public void SetAsPlayersArea(int player) { PlayerID = player; }
 
     /// <summary>Players start evenly round a circle about the centre of the map.</summary>
     public void SetToPlayerLoc(int player)

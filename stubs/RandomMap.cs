@@ -53,7 +53,7 @@ public class Trigger
 {
     public int ID, Priority;
     public string Name;
-    public bool Active, RunImmediately, Loop;
+    public bool Active, Loop;
     public List<string> Conditions = new List<string>();
     public List<string> Effects = new List<string>();
 
@@ -215,7 +215,7 @@ public class RandomMap
     /// <summary>Conditions and effects that follow go to the trigger made last.</summary>
     public int CreateTrigger(string name, bool active, bool runImmediately, bool loop = false)
     {
-        Game.Triggers.Add(new Trigger { ID = Game.Triggers.Count, Name = name, Active = active, RunImmediately = runImmediately, Loop = loop });
+        Game.Triggers.Add(new Trigger { ID = Game.Triggers.Count, Name = name, Active = active, Loop = loop });
         return Game.Triggers.Count - 1;
     }
 
