@@ -135,8 +135,8 @@ using System.Collections.Generic;
                 if (!string.IsNullOrEmpty(strTargetLoc))
                 {
                     // The loop trigger is only created when a target exists; it is made inactive
-                    // and re-sends the guard army to the target every 19 seconds once something
-                    // activates it.
+                    // and re-sends the guard army to the target every 19 seconds once the move
+                    // trigger hands it on.
                     if (bForceArmy) 
                     {
                         nLoopTrigger = CreateTrigger(strTrigPrefix + m_CurrentCampIndex + 
@@ -149,7 +149,7 @@ using System.Collections.Generic;
                     // it after each deploy.
                     nMoveTrigger = CreateTrigger(strTrigPrefix + m_CurrentCampIndex + 
                         "_TRIGGER_MOVE", false, false);
-                    TriggerEffect_ArmyMove(playerID, nGuardArmy, strTargetLoc, triggerTrue);
+                    TriggerEffect_ArmyMove(playerID, nGuardArmy, strTargetLoc, triggerTrue, nLoopTrigger);
                 }
 
                 // The spawn trigger is created last so that the conditions and effects that follow
@@ -167,9 +167,7 @@ using System.Collections.Generic;
 
                 if (MaintainCount > 0)
                 {
-                    // Here the unit-count check uses "<=", so this variant can reach one unit
-                    // above MaintainCount; the location-based variant uses "<".
-                    TriggerCondition_PlayerUnitCount(playerID, strDeployUnit, "<=", MaintainCount);
+                    TriggerCondition_PlayerUnitCount(playerID, strDeployUnit, "<", MaintainCount);
                 }
 
                 if (!string.IsNullOrEmpty(strReqQuestVar))
@@ -635,7 +633,7 @@ using System.Collections.Generic;
                 {
                     factoryInf = UtilsCH_GetCivFactory_ARC01(m_EnemyPlayerID_02);
                     randomInfE2 = UtilsCH_GetCivUnitBuiltBy_ARC01(m_EnemyPlayerID_02, 1, 2);
-                    randomInfE4 = UtilsCH_GetCivUnitBuiltBy_ARC01(m_EnemyPlayerID_04, 1, 2);
+                    randomInfE4 = UtilsCH_GetCivUnitBuiltBy_ARC01(m_EnemyPlayerID_04, 3, 4);
 
                     factoryCav = UtilsCH_GetCivFactory_INF01(m_EnemyPlayerID_02);
                     randomCavE2 = UtilsCH_GetCivUnitBuiltBy_INF01(m_EnemyPlayerID_02, 3, 4);
@@ -665,7 +663,7 @@ using System.Collections.Generic;
                         605, 109, strQuestAreaName, m_CampClass,
                         m_AreaB, 10f, 10f);       
                 //Area B
-                UtilsCA_MakeCampInArea(m_EnemyPlayerID_04, factoryCav, randomInfE4, 
+                UtilsCA_MakeCampInArea(m_EnemyPlayerID_04, factoryCav, randomCavE4, 
                         595, 119, strQuestAreaName, m_CampClass,
                         m_AreaB, 10f, 10f);
                 UtilsCA_MakeCampInArea(m_EnemyPlayerID_04, factoryInf, randomInfE4, 

@@ -197,7 +197,7 @@ public partial class RMScript : RandomMap
             playerArea.SetWarnFailure(false);
             playerArea.SetQuest(true);
             playerArea.Build();
-            this.SetQuestTargetPlaceAtCenter("Player" + player, true);
+            this.SetQuestTargetPlaceAtCenter("Player" + (playerAreaNum - 1), true);
         }
     }
     /// <summary>
