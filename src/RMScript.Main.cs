@@ -518,8 +518,8 @@ using System.Collections.Generic;
                     {
                         // The patches form a 5x5 grid at cell centers 0.1, 0.3, 0.5, 0.7 and 0.9.
                         // For example, i=3 and j=2 give the location (0.5, 0.3).
-                        float a = 0.1f + (float)(i - 1) * 0.2f;
-                        float b = 0.1f + (float)(j - 1) * 0.2f;
+                        float a = 0.1f + (i - 1) * 0.2f;
+                        float b = 0.1f + (j - 1) * 0.2f;
 
                         Area mapgenPlayer2 = new Area("OT_P1_" + i + "_" + j + "_Main");
                         mapgenPlayer2.SetSize(0, 0.08f);
@@ -542,8 +542,8 @@ using System.Collections.Generic;
                         // This second grid is 6x6 on the cell edges: 0, 0.2, and up to 1.0. It
                         // fills in between the first grid's centers and also covers the map
                         // borders.
-                        float a = (float)i * 0.2f;
-                        float b = (float)j * 0.2f;
+                        float a = i * 0.2f;
+                        float b = j * 0.2f;
 
                         Area mapgenPlayer4 = new Area("OT_P2_" + i + "_" + j + "_Main");
                         mapgenPlayer4.SetSize(0.00f, 0.08f);
@@ -652,7 +652,7 @@ using System.Collections.Generic;
                 string randomSieE4 = UtilsCH_GetCivUnitBuiltBy_SIE01(m_EnemyPlayerID_04, 3, 3);
                              
                 // This value is rolled but is not used afterward.
-                int nAmount = (int)RandomMap.RandInt(1, 100);
+                int nAmount = RandomMap.RandInt(1, 100);
 
                 //Player 4
                 // AREA B

@@ -55,19 +55,19 @@ public partial class RMScript : RandomMap
 
         for (int i = 0; i < cNumberExternalObjects; i++)
         {
-            string areaName = ExternObjGetArea((int)i);
+            string areaName = ExternObjGetArea(i);
             Area myArea = FindArea(areaName);
 
             // This external object is bound to an area.
             if (myArea != null )
             {
-                int ownersInt = ExternObjGetTeam((int)i);
+                int ownersInt = ExternObjGetTeam(i);
                 if (ownersInt >= 0)
                 {
-                    int myTeam = (int)ownersInt;
+                    int myTeam = ownersInt;
                     if (myTeam >= 0)
                     {
-                        string pType = ExternObjGetData((int)i);
+                        string pType = ExternObjGetData(i);
                         if (pType != "")
                         {
                             List<Constraint> questTargetConstraints = null;
@@ -75,15 +75,15 @@ public partial class RMScript : RandomMap
                             // the constraint loops below.
                             mQuestTargetConstraints.TryGetValue(areaName, out questTargetConstraints);
 
-                            bool forceCenter = ExternObjGetForceToCenter((int)i);
+                            bool forceCenter = ExternObjGetForceToCenter(i);
                             // An explicit force-to-centre flag wins. Otherwise the per-area
                             // setting applies, and TryGetValue leaves it false when the area has
                             // no entry.
                             if (!forceCenter)
                                 mQuestTargetPlaceAtCenter.TryGetValue(areaName, out forceCenter);
 
-                            string type = ExternObjGetType((int)i);
-                            string name = ExternObjGetName((int)i);
+                            string type = ExternObjGetType(i);
+                            string name = ExternObjGetName(i);
                             if (type == "proto")
                             {
                                 ObjectDef myDef = new ObjectDef(name);
@@ -94,16 +94,16 @@ public partial class RMScript : RandomMap
                                 set.ObjectList.Add(name, myDef);
 
                                 // A count of zero or less leaves the def registered but unplaced.
-                                int externObjectCount = ExternObjGetCount((int)i);
+                                int externObjectCount = ExternObjGetCount(i);
                                 if (externObjectCount > 0)
                                 {
-                                    if (ExternObjGetUseQuestTargetIndicator((int)i))
+                                    if (ExternObjGetUseQuestTargetIndicator(i))
                                         myDef.SetQuestTargetIndicator("Effects\\GamePlay\\Highlight\\Highlight.xml");
 
                                     // The item is a single unit of the given type; the placed
                                     // count is passed separately. Placement only happens if
                                     // AddItem accepts the type.
-                                    if (myDef.AddItem(pType, (int)1, clusterDistance))
+                                    if (myDef.AddItem(pType, 1, clusterDistance))
                                     {
                                         if (questTargetClass != null)
                                             myDef.AddToClass(questTargetClass);
@@ -113,9 +113,9 @@ public partial class RMScript : RandomMap
                                                 myDef.AddConstraint(c);
                                         }
                                         if (forceCenter)
-                                            myDef.PlaceAtAreaLoc((int)myTeam, myArea, externObjectCount);
+                                            myDef.PlaceAtAreaLoc(myTeam, myArea, externObjectCount);
                                         else
-                                            myDef.PlaceInArea((int)myTeam, myArea, externObjectCount);
+                                            myDef.PlaceInArea(myTeam, myArea, externObjectCount);
                                     }
                                 }
                             }
@@ -128,16 +128,16 @@ public partial class RMScript : RandomMap
                                 // registration comes before the count check.
                                 set.GroupingList.Add(name, myGroup);
 
-                                int externObjectCount = ExternObjGetCount((int)i);
+                                int externObjectCount = ExternObjGetCount(i);
                                 if (externObjectCount > 0)
                                 {
                                     if (questTargetClass != null)
                                         myGroup.AddToClass(questTargetClass);
 
-                                    GroupingRotationType grouprotType = ExternObjGetGroupingRotationType((int)i);
+                                    GroupingRotationType grouprotType = ExternObjGetGroupingRotationType(i);
                                     myGroup.SetRotationType(grouprotType);
 
-                                    bool rotateUnitOrientations = ExternObjGetGroupingRotateUnitOrientations((int)i);
+                                    bool rotateUnitOrientations = ExternObjGetGroupingRotateUnitOrientations(i);
                                     myGroup.SetRotateUnitOrientations(rotateUnitOrientations);
 
                                     if (questTargetConstraints != null)
