@@ -175,9 +175,8 @@ using System.Collections.Generic;
                     TriggerCondition_QuestVarCheck(strReqQuestVar, "==", 0);
                 }
 
-                // This is a hard population cap of 180 for the spawning player. It is written as a
-                // literal and is not read from m_MaxPopAllowed.
-                TriggerCondition_PlayerPopulation(playerID, "<", 180);
+                // This is a hard population cap, m_MaxPopAllowed, for the spawning player.
+                TriggerCondition_PlayerPopulation(playerID, "<", m_MaxPopAllowed);
                 // All camps share the ATTACK_COMPLETE quest variable, so setting it to anything
                 // other than 0 stops every camp at once.
                 TriggerCondition_QuestVarCheck("ATTACK_COMPLETE", "==", 0);
@@ -345,7 +344,7 @@ using System.Collections.Generic;
                     TriggerCondition_QuestVarCheck(strReqQuestVar, "==", 0);
                 }
                                 
-                TriggerCondition_PlayerPopulation(playerID, "<", 180);
+                TriggerCondition_PlayerPopulation(playerID, "<", m_MaxPopAllowed);
                 TriggerCondition_QuestVarCheck("ATTACK_COMPLETE", "==", 0);
 
                 TriggerEffect_ArmyDeploy(playerID, nGuardArmy, strDeployUnit, strSpawnLoc, 1, triggerTrue);  //Target location, radius.
