@@ -510,7 +510,7 @@ using System.Collections.Generic;
                 mapgen.SetMix(forestMix);
                 mapgen.Build();
 
-                //Enemy 2
+                //Center grid
                 for (int i = 1; i <= 5; i++)
                 {
                     for (int j = 1; j <= 5; j++)
@@ -520,20 +520,20 @@ using System.Collections.Generic;
                         float a = 0.1f + (i - 1) * 0.2f;
                         float b = 0.1f + (j - 1) * 0.2f;
 
-                        Area mapgenPlayer2 = new Area("OT_P1_" + i + "_" + j + "_Main");
-                        mapgenPlayer2.SetSize(0, 0.08f);
-                        mapgenPlayer2.SetLocation(a, b);
-                        mapgenPlayer2.SetCoherence(0.3f);
-                        mapgenPlayer2.SetSmoothDistance(1);
+                        Area centerPatch = new Area("OT_P1_" + i + "_" + j + "_Main");
+                        centerPatch.SetSize(0, 0.08f);
+                        centerPatch.SetLocation(a, b);
+                        centerPatch.SetCoherence(0.3f);
+                        centerPatch.SetSmoothDistance(1);
                         // Patches must stay 6 away from trees, so the forest mix stays visible
                         // around woods.
-                        mapgenPlayer2.AddConstraint(forbiddenByTrees);
-                        mapgenPlayer2.SetMix(baseMix);
-                        mapgenPlayer2.Build();
+                        centerPatch.AddConstraint(forbiddenByTrees);
+                        centerPatch.SetMix(baseMix);
+                        centerPatch.Build();
                     }               
                 }
 
-                //Enemy 4
+                //Edge grid
                 for (int i = 0; i <= 5; i++)
                 {
                     for (int j = 0; j <= 5; j++)
@@ -544,14 +544,14 @@ using System.Collections.Generic;
                         float a = i * 0.2f;
                         float b = j * 0.2f;
 
-                        Area mapgenPlayer4 = new Area("OT_P2_" + i + "_" + j + "_Main");
-                        mapgenPlayer4.SetSize(0.00f, 0.08f);
-                        mapgenPlayer4.SetLocation(a, b);
-                        mapgenPlayer4.SetCoherence(0.3f);
-                        mapgenPlayer4.SetSmoothDistance(1);
-                        mapgenPlayer4.AddConstraint(forbiddenByTrees);
-                        mapgenPlayer4.SetMix(baseMix);
-                        mapgenPlayer4.Build();
+                        Area edgePatch = new Area("OT_P2_" + i + "_" + j + "_Main");
+                        edgePatch.SetSize(0.00f, 0.08f);
+                        edgePatch.SetLocation(a, b);
+                        edgePatch.SetCoherence(0.3f);
+                        edgePatch.SetSmoothDistance(1);
+                        edgePatch.AddConstraint(forbiddenByTrees);
+                        edgePatch.SetMix(baseMix);
+                        edgePatch.Build();
                     }
                 }
             }
@@ -643,7 +643,7 @@ using System.Collections.Generic;
                 string factoryFort = UtilsCH_GetCivFactory_FORT(m_EnemyPlayerID_02);
                 // The fort factory belongs to player 2's civ, but the unit chosen here comes from
                 // player 4's list, and only player-4 camps use it.
-                string randomArtE2 = UtilsCH_GetCivUnitBuiltBy_FORT_MAIN(m_EnemyPlayerID_04, 3, 3);
+                string randomArtE4 = UtilsCH_GetCivUnitBuiltBy_FORT_MAIN(m_EnemyPlayerID_04, 3, 3);
 
                 //Sie
                 string factorySie = UtilsCH_GetCivFactory_SIE01(m_EnemyPlayerID_02);
@@ -655,7 +655,7 @@ using System.Collections.Generic;
 
                 //Player 4
                 // AREA B
-                UtilsCA_MakeCampInArea(m_EnemyPlayerID_04, factoryFort, randomArtE2, 
+                UtilsCA_MakeCampInArea(m_EnemyPlayerID_04, factoryFort, randomArtE4, 
                         605, 116, strQuestAreaName, m_CampClass,
                         m_AreaB, 10f, 0f);      
                 UtilsCA_MakeCampInArea(m_EnemyPlayerID_04, factoryInf, randomInfE4, 
@@ -679,10 +679,10 @@ using System.Collections.Generic;
                         m_AreaB, 10f, 10f);
 
                 // AREA C
-                UtilsCA_MakeCampInArea(m_EnemyPlayerID_04, factoryFort, randomArtE2,
+                UtilsCA_MakeCampInArea(m_EnemyPlayerID_04, factoryFort, randomArtE4,
                         420, 116, strQuestAreaName, m_CampClass, 
                         m_AreaC, 10f, 0f);
-                UtilsCA_MakeCampInArea(m_EnemyPlayerID_04, factoryFort, randomArtE2,
+                UtilsCA_MakeCampInArea(m_EnemyPlayerID_04, factoryFort, randomArtE4,
                         420, 116, strQuestAreaName, m_CampClass,
                         m_AreaC, 10f, 40f);
                 UtilsCA_MakeCampInArea(m_EnemyPlayerID_04, factoryCav, randomCavE2, 
@@ -757,10 +757,10 @@ using System.Collections.Generic;
                         m_AreaD, 10f, 10f);
 
                  // villager spawner
-                string unitVillagerP02 = UtilsCH_GetVillager(m_HumanPlayerID);
+                string unitVillagerP01 = UtilsCH_GetVillager(m_HumanPlayerID);
                 
                 ObjectDef villagerSpawner = new ObjectDef("Villager01");
-                villagerSpawner.AddItem(unitVillagerP02, 1);
+                villagerSpawner.AddItem(unitVillagerP01, 1);
 
                 // The five villagers are placed in a column at X=27, spaced 3 meters apart in Z
                 // from 58 down to 46. XLoc and ZLoc convert those meters to map fractions.
