@@ -451,24 +451,24 @@ using System.Collections.Generic;
                     // These are negative DPS modifiers: -0.80 removes 80% of damage and -0.75
                     // removes 75%. The four values passed to the call that follows are separate
                     // tiers, and the first melee tier gets the lighter cut.
-                    float _nAmount01 = -0.80f;
-                    float _nAmount02 = -0.75f;
+                    float nDpsCut = -0.80f;
+                    float nLightDpsCut = -0.75f;
                     
-                    UtilsCT_ModifyUnitMeleeDPS(m_EnemyPlayerID_02, m_PlayerID_02_Melee, _nAmount02, _nAmount01, _nAmount01, _nAmount01);
+                    UtilsCT_ModifyUnitMeleeDPS(m_EnemyPlayerID_02, m_PlayerID_02_Melee, nLightDpsCut, nDpsCut, nDpsCut, nDpsCut);
 
-                    UtilsCT_ModifyUnitRangedDPS(m_EnemyPlayerID_02, m_PlayerID_02_Ranged, _nAmount01, _nAmount01, _nAmount01, _nAmount01);
+                    UtilsCT_ModifyUnitRangedDPS(m_EnemyPlayerID_02, m_PlayerID_02_Ranged, nDpsCut, nDpsCut, nDpsCut, nDpsCut);
 
-                    UtilsCT_ModifyUnitMeleeDPS(m_EnemyPlayerID_04, m_PlayerID_04_Melee, _nAmount02, _nAmount01, _nAmount01, _nAmount01);
+                    UtilsCT_ModifyUnitMeleeDPS(m_EnemyPlayerID_04, m_PlayerID_04_Melee, nLightDpsCut, nDpsCut, nDpsCut, nDpsCut);
 
-                    UtilsCT_ModifyUnitRangedDPS(m_EnemyPlayerID_04, m_PlayerID_04_Ranged, _nAmount01, _nAmount01, _nAmount01, _nAmount01);
+                    UtilsCT_ModifyUnitRangedDPS(m_EnemyPlayerID_04, m_PlayerID_04_Ranged, nDpsCut, nDpsCut, nDpsCut, nDpsCut);
 
                     // Siege units of player 4 get -1.0 in the first tier, which removes all of
                     // that damage, and 0 in the other tiers.
                     UtilsCT_ModifyUnitMeleeDPS(m_EnemyPlayerID_04, m_PlayerID_04_Siege, -1.0f, 0f, 0f, 0f);
 
-                    UtilsCT_ModifyUnitMeleeDPS(m_EnemyPlayerID_05, m_PlayerID_05_Melee, _nAmount02, _nAmount01, _nAmount01, _nAmount01);
+                    UtilsCT_ModifyUnitMeleeDPS(m_EnemyPlayerID_05, m_PlayerID_05_Melee, nLightDpsCut, nDpsCut, nDpsCut, nDpsCut);
 
-                    UtilsCT_ModifyUnitRangedDPS(m_EnemyPlayerID_05, m_PlayerID_05_Ranged, _nAmount01, _nAmount01, _nAmount01, _nAmount01); 
+                    UtilsCT_ModifyUnitRangedDPS(m_EnemyPlayerID_05, m_PlayerID_05_Ranged, nDpsCut, nDpsCut, nDpsCut, nDpsCut); 
                 }
             }
             // ************************************
@@ -605,9 +605,9 @@ using System.Collections.Generic;
                 // plus archers, 3 gives archers plus infantry, and 4 keeps the default infantry
                 // plus cavalry. In each case the variables named Inf and Cav just mean the first
                 // and second slot.
-                int nTemp = RandomMap.RandInt(1, 4);
+                int nTroopMix = RandomMap.RandInt(1, 4);
 
-                if (nTemp == 1)
+                if (nTroopMix == 1)
                 {
                     factoryInf = UtilsCH_GetCivFactory_ARC01(m_EnemyPlayerID_02);
                     randomInfE2 = UtilsCH_GetCivUnitBuiltBy_ARC01(m_EnemyPlayerID_02, 1, 2);
@@ -618,7 +618,7 @@ using System.Collections.Generic;
                     randomCavE4 = UtilsCH_GetCivUnitBuiltBy_CAV01(m_EnemyPlayerID_04, 3, 4);
                     
                 }
-                else if (nTemp == 2)
+                else if (nTroopMix == 2)
                 {
                     factoryInf = UtilsCH_GetCivFactory_INF01(m_EnemyPlayerID_02);
                     randomInfE2 = UtilsCH_GetCivUnitBuiltBy_INF01(m_EnemyPlayerID_02, 1, 2);
@@ -628,7 +628,7 @@ using System.Collections.Generic;
                     randomCavE2 = UtilsCH_GetCivUnitBuiltBy_ARC01(m_EnemyPlayerID_02, 3, 4);
                     randomCavE4 = UtilsCH_GetCivUnitBuiltBy_ARC01(m_EnemyPlayerID_04, 3, 4);
                 }
-                else if (nTemp == 3)
+                else if (nTroopMix == 3)
                 {
                     factoryInf = UtilsCH_GetCivFactory_ARC01(m_EnemyPlayerID_02);
                     randomInfE2 = UtilsCH_GetCivUnitBuiltBy_ARC01(m_EnemyPlayerID_02, 1, 2);

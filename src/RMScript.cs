@@ -134,8 +134,8 @@ public partial class RMScript : RandomMap
                                     if (questTargetClass != null)
                                         myGroup.AddToClass(questTargetClass);
 
-                                    GroupingRotationType grouprotType = ExternObjGetGroupingRotationType(i);
-                                    myGroup.SetRotationType(grouprotType);
+                                    GroupingRotationType groupRotationType = ExternObjGetGroupingRotationType(i);
+                                    myGroup.SetRotationType(groupRotationType);
 
                                     bool rotateUnitOrientations = ExternObjGetGroupingRotateUnitOrientations(i);
                                     myGroup.SetRotateUnitOrientations(rotateUnitOrientations);
