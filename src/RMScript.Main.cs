@@ -441,34 +441,34 @@ using System.Collections.Generic;
                 // each enemy's current units and tech.
                 if (VariableGet("bIsELITE", false)== true)
                 {
-                    List<string> m_PlayerID_02_Melee = UtilsCH_GetMilitaryByAttackType(m_EnemyPlayerID_02, UnitAttackInfo.Melee);
-                    List<string> m_PlayerID_02_Ranged = UtilsCH_GetMilitaryByAttackType(m_EnemyPlayerID_02, UnitAttackInfo.Ranged);
-                    List<string> m_PlayerID_04_Melee = UtilsCH_GetMilitaryByAttackType(m_EnemyPlayerID_04, UnitAttackInfo.Melee);
-                    List<string> m_PlayerID_04_Ranged = UtilsCH_GetMilitaryByAttackType(m_EnemyPlayerID_04, UnitAttackInfo.Ranged);
-                    List<string> m_PlayerID_04_Siege = UtilsCH_GetSiegeMilitaryUnits(m_EnemyPlayerID_04);
-                    List<string> m_PlayerID_05_Melee = UtilsCH_GetMilitaryByAttackType(m_EnemyPlayerID_05, UnitAttackInfo.Melee);
-                    List<string> m_PlayerID_05_Ranged = UtilsCH_GetMilitaryByAttackType(m_EnemyPlayerID_05, UnitAttackInfo.Ranged);
+                    List<string> playerEnemy_02Melee = UtilsCH_GetMilitaryByAttackType(m_EnemyPlayerID_02, UnitAttackInfo.Melee);
+                    List<string> playerEnemy_02Ranged = UtilsCH_GetMilitaryByAttackType(m_EnemyPlayerID_02, UnitAttackInfo.Ranged);
+                    List<string> playerEnemy_04Melee = UtilsCH_GetMilitaryByAttackType(m_EnemyPlayerID_04, UnitAttackInfo.Melee);
+                    List<string> playerEnemy_04Ranged = UtilsCH_GetMilitaryByAttackType(m_EnemyPlayerID_04, UnitAttackInfo.Ranged);
+                    List<string> playerEnemy_04Siege = UtilsCH_GetSiegeMilitaryUnits(m_EnemyPlayerID_04);
+                    List<string> playerEnemy_05Melee = UtilsCH_GetMilitaryByAttackType(m_EnemyPlayerID_05, UnitAttackInfo.Melee);
+                    List<string> playerEnemy_05Ranged = UtilsCH_GetMilitaryByAttackType(m_EnemyPlayerID_05, UnitAttackInfo.Ranged);
                     // These are negative DPS modifiers: -0.80 removes 80% of damage and -0.75
                     // removes 75%. The four values passed to the call that follows are separate
                     // tiers, and the first melee tier gets the lighter cut.
                     float nDpsCut = -0.80f;
                     float nLightDpsCut = -0.75f;
                     
-                    UtilsCT_ModifyUnitMeleeDPS(m_EnemyPlayerID_02, m_PlayerID_02_Melee, nLightDpsCut, nDpsCut, nDpsCut, nDpsCut);
+                    UtilsCT_ModifyUnitMeleeDPS(m_EnemyPlayerID_02, playerEnemy_02Melee, nLightDpsCut, nDpsCut, nDpsCut, nDpsCut);
 
-                    UtilsCT_ModifyUnitRangedDPS(m_EnemyPlayerID_02, m_PlayerID_02_Ranged, nDpsCut, nDpsCut, nDpsCut, nDpsCut);
+                    UtilsCT_ModifyUnitRangedDPS(m_EnemyPlayerID_02, playerEnemy_02Ranged, nDpsCut, nDpsCut, nDpsCut, nDpsCut);
 
-                    UtilsCT_ModifyUnitMeleeDPS(m_EnemyPlayerID_04, m_PlayerID_04_Melee, nLightDpsCut, nDpsCut, nDpsCut, nDpsCut);
+                    UtilsCT_ModifyUnitMeleeDPS(m_EnemyPlayerID_04, playerEnemy_04Melee, nLightDpsCut, nDpsCut, nDpsCut, nDpsCut);
 
-                    UtilsCT_ModifyUnitRangedDPS(m_EnemyPlayerID_04, m_PlayerID_04_Ranged, nDpsCut, nDpsCut, nDpsCut, nDpsCut);
+                    UtilsCT_ModifyUnitRangedDPS(m_EnemyPlayerID_04, playerEnemy_04Ranged, nDpsCut, nDpsCut, nDpsCut, nDpsCut);
 
                     // Siege units of player 4 get -1.0 in the first tier, which removes all of
                     // that damage, and 0 in the other tiers.
-                    UtilsCT_ModifyUnitMeleeDPS(m_EnemyPlayerID_04, m_PlayerID_04_Siege, -1.0f, 0f, 0f, 0f);
+                    UtilsCT_ModifyUnitMeleeDPS(m_EnemyPlayerID_04, playerEnemy_04Siege, -1.0f, 0f, 0f, 0f);
 
-                    UtilsCT_ModifyUnitMeleeDPS(m_EnemyPlayerID_05, m_PlayerID_05_Melee, nLightDpsCut, nDpsCut, nDpsCut, nDpsCut);
+                    UtilsCT_ModifyUnitMeleeDPS(m_EnemyPlayerID_05, playerEnemy_05Melee, nLightDpsCut, nDpsCut, nDpsCut, nDpsCut);
 
-                    UtilsCT_ModifyUnitRangedDPS(m_EnemyPlayerID_05, m_PlayerID_05_Ranged, nDpsCut, nDpsCut, nDpsCut, nDpsCut); 
+                    UtilsCT_ModifyUnitRangedDPS(m_EnemyPlayerID_05, playerEnemy_05Ranged, nDpsCut, nDpsCut, nDpsCut, nDpsCut); 
                 }
             }
             // ************************************
